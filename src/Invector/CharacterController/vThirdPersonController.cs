@@ -215,7 +215,7 @@ namespace Invector.CharacterController
 					if (LevelManager.LM_instance.MyplayerState.ToString() != LevelManager.PlayerState.defaultstate.ToString())
 						GameObject.FindGameObjectWithTag(LevelManager.LM_instance.MyplayerState.ToString()).GetComponent<MeshRenderer>().enabled = false;
 
-					StartCoroutine(vPickupItem("Texture"));
+					StartCoroutine(vPickupItem("Tyre"));
 					LevelManager.LM_instance.MyplayerState = LevelManager.PlayerState.Tyre;
 					animator.CrossFadeInFixedTime(triggerAction.playAnimation, 0.1f);
 				}
