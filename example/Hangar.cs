@@ -32,7 +32,7 @@ public static class Hangar
     {
         if (vThirdPersonController.instance) Object.Destroy(vThirdPersonController.instance.gameObject);
         Engine.LoadScene();
-        GameObject.tags.UnionWith(new[] { "Action", "AutoCrouch", "Particle", "Paint", "Oil", "Texture", "Tyre" });
+        GameObject.tags.UnionWith(items.Append("Action").Append("AutoCrouch").Append("Particle"));
         Make("UI").AddComponent<Canvas>();
         Make("Screen Fader").AddComponent<ScreenFaderBase>();
         Make("Level").AddComponent<LevelManager>();
