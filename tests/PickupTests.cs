@@ -32,13 +32,12 @@ public class PickupTests : HangarTest
     }
 
     [Fact]
-    public void OilPlaneWithoutOilOnlyHidesTheUI()
+    public void OilPlaneWithoutOilChangesNothing()
     {
         Hangar.Enter("Oil Plane");
-        Run(7);
         Assert.NotNull(GameObject.Find("OilBench"));
         Assert.Equal(0, level.JobDone);
-        Assert.False(UI);
+        Assert.True(UI);
     }
 
     [Fact]

@@ -168,7 +168,7 @@ namespace Invector.CharacterController
                     animator.CrossFadeInFixedTime(triggerAction.playAnimation, 0.1f);
                 }
                 // A trigger marked Oil Plane only counts as a finished job when oil is being held;
-                // otherwise nothing happens apart from the interface staying hidden.
+                // otherwise nothing happens and the interface comes straight back.
                 if (triggerAction.message == "Oil Plane")
                 {
                     if (LevelManager.LM_instance.MyplayerState == LevelManager.PlayerState.Oil)
@@ -180,6 +180,7 @@ namespace Invector.CharacterController
                         LevelManager.LM_instance.JobDone++;
                         StartCoroutine(ActiveCanvas());
                     }
+                    else GameObject.Find("UI").GetComponent<Canvas>().enabled = true;
                 }
                 else if (triggerAction.message == "Oil")
                 {
