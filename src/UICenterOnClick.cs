@@ -24,11 +24,11 @@ public class UICenterOnClick : MonoBehaviour
     }
     void OnClick()
     {
-        // The UI is hidden on every tap; only the paint path turns it back on, in DoWork.
-        GameObject.Find("UI").GetComponent<Canvas>().enabled = false;
-        GameObject.Find("ClickablePaint").SetActive(false);
+        GameObject.Find("ClickablePaint")?.SetActive(false);
         if (playAnimation == "Paint" && LevelManager.LM_instance.MyplayerState == LevelManager.PlayerState.Paint && LevelManager.LM_instance.Checker == false)
         {
+            // The UI is hidden for the paint run alone; DoWork turns it back on.
+            GameObject.Find("UI").GetComponent<Canvas>().enabled = false;
             // Setting Checker before starting the coroutine stops a second tap from starting
             // another paint run.
             LevelManager.LM_instance.Checker = true;

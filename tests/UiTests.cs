@@ -27,7 +27,6 @@ public class UiTests : HangarTest
     [Fact]
     public void PaintTapColoursTheAircraftOnce()
     {
-        var clickable = GameObject.Find("ClickablePaint");
         level.MyplayerState = LevelManager.PlayerState.Paint;
         Hangar.Tap("Paint Swatch");
         Assert.True(!UI && !GameObject.Find("ClickablePaint") && !GameObject.Find("PaintBenchh"));
@@ -38,7 +37,6 @@ public class UiTests : HangarTest
         Run(0.2f);
         Assert.Equal(new Color(1, 0, 0), Aircraft.color);
         Assert.True(UI);
-        clickable.SetActive(true);
         Hangar.Tap("Paint Swatch");
         Assert.Equal(1, level.JobDone);
     }
@@ -51,7 +49,7 @@ public class UiTests : HangarTest
         Assert.Equal("Oil", player.animator.stateName);
         Assert.Contains("Oil", log.ToString());
         Run(8);
-        Assert.False(UI);
+        Assert.True(UI);
         Assert.Equal(new Color(1, 1, 1), Aircraft.color);
     }
 
@@ -62,6 +60,9 @@ public class UiTests : HangarTest
         Hangar.Tap("Oil Can");
         Run(2);
         PanelAt(-400, 0);
+        Hangar.Tap("Paint Swatch");
+        Run(2);
+        PanelAt(-200, 0);
     }
 
     [Fact]
@@ -69,14 +70,12 @@ public class UiTests : HangarTest
     {
         var scrollView = GameObject.Find("Scroll View");
         var centre = scrollView.AddComponent<UICenterOnChild>();
-        var clickable = GameObject.Find("ClickablePaint");
         GameObject.Find("Oil Can").transform.localPosition = new Vector3(400, 50, 0);
         Hangar.Tap("Oil Can");
         Run(2);
         PanelAt(-400, -50);
         Object.Destroy(centre);
         scrollView.GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.None;
-        clickable.SetActive(true);
         Hangar.Tap("Paint Swatch");
         Run(2);
         PanelAt(-400, -50);
