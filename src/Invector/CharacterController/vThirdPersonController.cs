@@ -148,7 +148,7 @@ namespace Invector.CharacterController
             matchTarget = triggerAction.target;
             if (triggerAction.useTriggerRotation)
             {
-                var rotation = triggerAction.transform.rotation; transform.rotation = rotation;
+                transform.rotation = triggerAction.transform.rotation;
             }
             if (!string.IsNullOrEmpty(triggerAction.playAnimation))
             {
@@ -346,8 +346,7 @@ namespace Invector.CharacterController
         public virtual void TriggerEnterLadder(vTriggerLadderAction ladderAction)
         {
             matchTarget = ladderAction.enterTarget;
-            var rotation = ladderAction.transform.rotation;
-            transform.rotation = rotation;
+            transform.rotation = ladderAction.transform.rotation;
             animator.CrossFadeInFixedTime(ladderAction.enterAnimation, 0.1f);
         }
 
