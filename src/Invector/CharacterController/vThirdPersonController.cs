@@ -160,7 +160,7 @@ namespace Invector.CharacterController
                     // Hides the mesh tagged with the current state's name, so the item already in
                     // hand disappears before the new one is shown. The default state has no such
                     // tagged object, so it is skipped.
-                    if (LevelManager.LM_instance.MyplayerState.ToString() != LevelManager.PlayerState.defaultstate.ToString())
+                    if (LevelManager.LM_instance.MyplayerState != LevelManager.PlayerState.defaultstate)
                         GameObject.FindGameObjectWithTag(LevelManager.LM_instance.MyplayerState.ToString()).GetComponent<MeshRenderer>().enabled = false;
 
                     StartCoroutine(vPickupItem("Paint"));
@@ -184,7 +184,7 @@ namespace Invector.CharacterController
                 }
                 else if (triggerAction.message == "Oil")
                 {
-                    if (LevelManager.LM_instance.MyplayerState.ToString() != LevelManager.PlayerState.defaultstate.ToString())
+                    if (LevelManager.LM_instance.MyplayerState != LevelManager.PlayerState.defaultstate)
                         GameObject.FindGameObjectWithTag(LevelManager.LM_instance.MyplayerState.ToString()).GetComponent<MeshRenderer>().enabled = false;
 
                     StartCoroutine(vPickupItem("Oil"));
@@ -195,7 +195,7 @@ namespace Invector.CharacterController
 				// aircraft; the first one only picks the texture up.
 				if(triggerAction.message== "Texture" && LevelManager.LM_instance.MyplayerState!= LevelManager.PlayerState.Texture)
 				{
-					if (LevelManager.LM_instance.MyplayerState.ToString() != LevelManager.PlayerState.defaultstate.ToString())
+					if (LevelManager.LM_instance.MyplayerState != LevelManager.PlayerState.defaultstate)
 						GameObject.FindGameObjectWithTag(LevelManager.LM_instance.MyplayerState.ToString()).GetComponent<MeshRenderer>().enabled = false;
 
 					StartCoroutine(vPickupItem("Texture"));
@@ -213,7 +213,7 @@ namespace Invector.CharacterController
 
 				else if (triggerAction.message == "Tyre" && LevelManager.LM_instance.MyplayerState != LevelManager.PlayerState.Tyre)
 				{
-					if (LevelManager.LM_instance.MyplayerState.ToString() != LevelManager.PlayerState.defaultstate.ToString())
+					if (LevelManager.LM_instance.MyplayerState != LevelManager.PlayerState.defaultstate)
 						GameObject.FindGameObjectWithTag(LevelManager.LM_instance.MyplayerState.ToString()).GetComponent<MeshRenderer>().enabled = false;
 
 					StartCoroutine(vPickupItem("Tyre"));
