@@ -9,7 +9,7 @@ public class UICenterOnClick : MonoBehaviour
     public GameObject animator;
 
     public Texture Tex;
-    public UnityEngine.Color color;
+    public Color color;
 
     // Use this for initialization
     public void Start()
